@@ -76,9 +76,7 @@ public class Estadisticas : MonoBehaviour
 
         do
         {
-            // Stamina is not clamped, so the last step can go past aguanteMax, and the equality
-            // check below can then fail.
-            aguanteActual += indiceRegeneracion;
+            aguanteActual = Mathf.Clamp(aguanteActual + indiceRegeneracion, 0, aguanteMax);
             yield return new WaitForSeconds(0.025f);
 
             if (cubriendo)
@@ -122,7 +120,7 @@ public class Estadisticas : MonoBehaviour
                 SoundManager.CrearSonido(sonidos[0], transform.position, false);
             }
         }
-        else if ((cubriendo && aguanteActual <= 0) || !cubriendo)
+        else
         {
             saludActual -= 1;
             player.nuevoEstado = Player.PlayerState.InDamage;

@@ -155,13 +155,28 @@ public class JugadorTests
         Assert.True(Objeto("Sonido Bloqueo").GetComponent<AudioSource>().isPlaying);
         Frames(45);
         Assert.Equal(2f, estadisticas.aguanteActual);
-        Frames(10);
-        Assert.True(estadisticas.aguanteActual > 2f);
-
         Frames(1, "Fire 2");
         estadisticas.aguanteActual = 0f;
         estadisticas.TakeDamage(1, true, false, jugador.transform.position, default);
         Assert.Equal(4, estadisticas.saludActual);
+    }
+
+    [Fact]
+    public void EnemigoDaniaAunqueSeCubra()
+    {
+        Frames(1, "Fire 2");
+        Llevar(5.5f, 1f);
+        Frames(1, "Fire 2");
+        Assert.Equal((4, 3f), (estadisticas.saludActual, estadisticas.aguanteActual));
+    }
+
+    [Fact]
+    public void AguanteVuelveJustoAlMaximo()
+    {
+        Frames(1, "Fire 2");
+        estadisticas.TakeDamage(1, true, false, jugador.transform.position, default);
+        Frames(150);
+        Assert.Equal(3f, estadisticas.aguanteActual);
     }
 
     [Fact]
