@@ -37,6 +37,7 @@ public class Control : MonoBehaviour
     private bool reiniciarSaltos;
     private float coyoteTimeRestante;
     private Queue<string> jumpBuffer;
+    private int saltosUsados;
 
     private Rigidbody2D rb2d;
     private Player player;
@@ -141,6 +142,7 @@ public class Control : MonoBehaviour
         {
             saltosTotales++;
             jumpBuffer.Dequeue();
+            saltosUsados++;
 
             // If the player is still allowed to jump 0.12 s later, the counter is set to reset on
             // the next grounded frame.
@@ -178,7 +180,11 @@ public class Control : MonoBehaviour
 
     protected void QuitJump()
     {
-        if (jumpBuffer.Count > 0)
+        if (saltosUsados > 0)
+        {
+            saltosUsados--;
+        }
+        else if (jumpBuffer.Count > 0)
         {
             jumpBuffer.Dequeue();
         }

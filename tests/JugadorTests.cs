@@ -83,9 +83,10 @@ public class JugadorTests
     [Fact]
     public void EnemigoDaniaEmpujaYDaInmunidad()
     {
+        Frames(1, "Fire 2");
         Llevar(5.5f, 1f);
-        Frames(1);
-        Assert.Equal((4, Player.PlayerState.InDamage, 1f), (estadisticas.saludActual, player.nuevoEstado, jugador.transform.localScale.x));
+        Frames(1, "Fire 2");
+        Assert.Equal((4, 3f, Player.PlayerState.InDamage, 1f), (estadisticas.saludActual, estadisticas.aguanteActual, player.nuevoEstado, jugador.transform.localScale.x));
         Assert.True(rb2d.velocity.x < 0f);
         estadisticas.TakeDamage(1, true, true, jugador.transform.position, default);
         Assert.Equal(4, estadisticas.saludActual);
@@ -144,6 +145,14 @@ public class JugadorTests
         Assert.True(rb2d.velocity.y > 0f);
         Assert.Equal(2, Engine.Escena.Count(g => g.name == "Polvo(Clone)"));
         Assert.True(Objeto("Sonido Pisada").GetComponent<AudioSource>().isPlaying);
+
+        Frames(100);
+        Frames(3, "Jump");
+        Frames(1);
+        Frames(8, "Jump");
+        Llevar(0f, 0.9f);
+        Frames(2, "Jump");
+        Assert.True(rb2d.velocity.y > 0f);
     }
 
     [Fact]
@@ -159,15 +168,6 @@ public class JugadorTests
         estadisticas.aguanteActual = 0f;
         estadisticas.TakeDamage(1, true, false, jugador.transform.position, default);
         Assert.Equal(4, estadisticas.saludActual);
-    }
-
-    [Fact]
-    public void EnemigoDaniaAunqueSeCubra()
-    {
-        Frames(1, "Fire 2");
-        Llevar(5.5f, 1f);
-        Frames(1, "Fire 2");
-        Assert.Equal((4, 3f), (estadisticas.saludActual, estadisticas.aguanteActual));
     }
 
     [Fact]

@@ -36,8 +36,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
-
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
         {
             foreach (BoxCollider2D caja in Engine.Todos<BoxCollider2D>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))

@@ -11,13 +11,15 @@ namespace UnityEngine
         public static readonly List<GameObject> Escena = new List<GameObject>();
         static readonly List<(float vence, Action accion)> programados = new List<(float, Action)>();
         static HashSet<(Collider2D, Collider2D)> contactos = new HashSet<(Collider2D, Collider2D)>();
+        static float ahora;
+        const float gravedad = -9.81f;
 
         public static void Reiniciar()
         {
             Escena.Clear();
             programados.Clear();
             contactos.Clear();
-            Time.time = 0f;
+            ahora = 0f;
             Input.Fijar("");
             Input.Fijar("");
         }
@@ -29,7 +31,7 @@ namespace UnityEngine
         {
             Input.Fijar(entradas);
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            ahora += deltaTime;
             foreach (MonoBehaviour comportamiento in Todos<MonoBehaviour>().Where(c => !c.iniciado))
             {
                 comportamiento.iniciado = true;
@@ -38,8 +40,8 @@ namespace UnityEngine
             Enviar("FixedUpdate");
             Mover(deltaTime);
             Enviar("Update");
-            var vencidos = programados.Where(p => p.vence <= Time.time).OrderBy(p => p.vence).ToList();
-            programados.RemoveAll(p => p.vence <= Time.time);
+            var vencidos = programados.Where(p => p.vence <= ahora).OrderBy(p => p.vence).ToList();
+            programados.RemoveAll(p => p.vence <= ahora);
             vencidos.ForEach(p => p.accion());
             Enviar("LateUpdate");
         }
@@ -55,7 +57,7 @@ namespace UnityEngine
                 Transform transform = cuerpo.transform;
                 BoxCollider2D caja = cuerpo.GetComponent<BoxCollider2D>();
                 float centroAntes = transform.position.y + (caja?.offset.y ?? 0f);
-                cuerpo.velocity.y += Physics2D.gravity.y * cuerpo.gravityScale * deltaTime;
+                cuerpo.velocity.y += gravedad * cuerpo.gravityScale * deltaTime;
                 transform.position.x += cuerpo.velocity.x * deltaTime;
                 transform.position.y += cuerpo.velocity.y * deltaTime;
                 foreach (BoxCollider2D suelo in cajas.Where(s => caja != null && s != caja && !s.isTrigger && Solapan(caja, s)))
@@ -93,7 +95,7 @@ namespace UnityEngine
 
         internal static T[] Todos<T>() => Escena.SelectMany(g => g.componentes.OfType<T>()).ToArray();
 
-        internal static void Programar(float demora, Action accion) => programados.Add((Time.time + demora, accion));
+        internal static void Programar(float demora, Action accion) => programados.Add((ahora + demora, accion));
 
         static void Enviar(string mensaje)
         {
