@@ -101,7 +101,7 @@ public class CollisionManager : MonoBehaviour
 
             case "Enemy":
                 // This is true damage, so holding the shield does not block contact with an enemy.
-                estadisticas.TakeDamage(1, true, true, gameObject.transform.position, collision.transform.position);
+                estadisticas.TakeDamage(1, true, true, transform.position, collision.transform.position);
                 break;
         }
     }

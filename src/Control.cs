@@ -69,7 +69,7 @@ public class Control : MonoBehaviour
                 // Dust and the landing sound only play when the player lands from the Caida state.
                 if(player.nuevoEstado == Player.PlayerState.Caida)
                 {
-                    Instantiate(ps_effectoDePolvo, zonaDelEffecto.transform.position, Quaternion.identity);
+                    Instantiate(ps_effectoDePolvo, zonaDelEffecto.position, Quaternion.identity);
                     SoundManager.CrearSonido(stompSound, transform.position, false);
                 }
 
@@ -115,7 +115,6 @@ public class Control : MonoBehaviour
 
     public void Rebote(Vector3 player, Vector3 hit)
     {
-        Vector2 rebote = new Vector2(velocidadRebote.x, velocidadRebote.y);
         Vector2 reboteNegativo = new Vector2(-velocidadRebote.x, velocidadRebote.y);
 
         // Velocity is cleared first, so every hit gives the same impulse whatever the player was
@@ -126,7 +125,7 @@ public class Control : MonoBehaviour
         if (player.x > hit.x)
         {
             transform.localScale = new Vector3(-1f, 1f, 1f);
-            rb2d.AddForce(rebote, ForceMode2D.Impulse);
+            rb2d.AddForce(velocidadRebote, ForceMode2D.Impulse);
         }
         else if (player.x < hit.x)
         {

@@ -147,12 +147,12 @@ public class Estadisticas : MonoBehaviour
     public void Curar(int curacion)
     {
         // The minimum clamp is 1, so healing with any amount leaves at least 1 health.
-        saludActual = Mathf.Clamp(saludActual += curacion, 1, saludMax);
+        saludActual = Mathf.Clamp(saludActual + curacion, 1, saludMax);
     }
 
     public void DarMagia(int curacion)
     {
-        magiaActual = Mathf.Clamp(magiaActual += curacion, 1, magiaMax);
+        magiaActual = Mathf.Clamp(magiaActual + curacion, 1, magiaMax);
     }
 
     public void CheckIsDead()
