@@ -35,7 +35,7 @@ public class Control : MonoBehaviour
     private float tiempoRestanteDeSalto;
     private int saltosTotales;
     private bool reiniciarSaltos;
-    private float coyoteTimeRestante;
+    private float coyoteTimeTranscurrido;
     private Queue<string> jumpBuffer;
     private int saltosUsados;
 
@@ -76,16 +76,16 @@ public class Control : MonoBehaviour
                 saltosTotales = 0;
                 reiniciarSaltos = false;
             }
-            coyoteTimeRestante = 0;
+            coyoteTimeTranscurrido = 0;
             puedeSaltar = true;
         }
         else
         {
-            coyoteTimeRestante += Time.deltaTime;
+            coyoteTimeTranscurrido += Time.deltaTime;
 
             // With the default coyoteTimeTotal of 0.1, the player can still jump for 0.1 s after
             // leaving the ground.
-            if (coyoteTimeRestante > coyoteTimeTotal)
+            if (coyoteTimeTranscurrido > coyoteTimeTotal)
             {
                 puedeSaltar = false;
                 reiniciarSaltos = true;
@@ -113,7 +113,7 @@ public class Control : MonoBehaviour
         }
     }
 
-    public void Rebote(Vector3 player, Vector3 hit)
+    public void Rebote(Vector3 jugador, Vector3 hit)
     {
         Vector2 reboteNegativo = new Vector2(-velocidadRebote.x, velocidadRebote.y);
 
@@ -122,12 +122,12 @@ public class Control : MonoBehaviour
         rb2d.velocity = new Vector2(0, 0);
         // The player is pushed away from the hit and turned to face it; at equal x there is no
         // push.
-        if (player.x > hit.x)
+        if (jugador.x > hit.x)
         {
             transform.localScale = new Vector3(-1f, 1f, 1f);
             rb2d.AddForce(velocidadRebote, ForceMode2D.Impulse);
         }
-        else if (player.x < hit.x)
+        else if (jugador.x < hit.x)
         {
             transform.localScale = new Vector3(+1f, 1f, 1f);
             rb2d.AddForce(reboteNegativo, ForceMode2D.Impulse);
