@@ -119,7 +119,7 @@ public class Control : MonoBehaviour
 
         // Velocity is cleared first, so every hit gives the same impulse whatever the player was
         // doing.
-        rb2d.velocity = new Vector2(0, 0);
+        rb2d.velocity = Vector2.zero;
         // The player is pushed away from the hit and turned to face it; at equal x there is no
         // push.
         if (jugador.x > hit.x)
