@@ -67,12 +67,12 @@ public class CollisionManager : MonoBehaviour
                 estadisticas.Curar(estadisticas.saludMax);
                 estadisticas.DarMagia(estadisticas.magiaMax);
                 ataques.carcajActual = ataques.carcajMax;
-                GameObject[] spawners = GameObject.FindGameObjectsWithTag("Enemy");
-                foreach (GameObject spawner in spawners)
+                GameObject[] enemigos = GameObject.FindGameObjectsWithTag("Enemy");
+                foreach (GameObject enemigo in enemigos)
                 {
                     // Every object tagged Enemy has to carry a Characters component, otherwise
                     // this throws.
-                    spawner.GetComponent<Characters>().Revivir();
+                    enemigo.GetComponent<Characters>().Revivir();
                 }
                 break;
             case "Municion":
